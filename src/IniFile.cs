@@ -77,7 +77,7 @@ namespace IXVEVO.Libraries.Ini
                         }
                         else
                         {
-                            if (linedata.IndexOf(strSection, StringComparison.OrdinalIgnoreCase) >= 0)
+                            if (string.Equals(linedata.Trim(), "[" + strSection + "]", StringComparison.OrdinalIgnoreCase))
                             {
                                 while (!iniFile.EndOfStream)
                                 {
@@ -91,7 +91,7 @@ namespace IXVEVO.Libraries.Ini
                                         {
                                             if (!string.IsNullOrEmpty(linedata))
                                             {
-                                                if ((linedata.Substring(0, 1) != "[") && (linedata.Substring(linedata.Length - 1, 1) != "]"))
+                                                if ((linedata.Substring(0, 1) != "[") || (linedata.Substring(linedata.Length - 1, 1) != "]"))
                                                 {
                                                     if (!string.IsNullOrEmpty(linedata))
                                                     {

@@ -26,8 +26,8 @@ namespace IXVEVO.Libraries.Ini
         public void ReadsSectionUpToNextHeader()
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, "[Window]\nWidth=800\n\nHeight=600\n[User]\nName=Ada\n");
-            Assert.Equal(new[] { "Width=800", "Height=600" }, new IniFile(path).IniReadSection("Window"));
+            File.WriteAllText(path, "[Windows]\nName=Window\n[Window]\nWidth=800\n\nList=[a]\nHeight=600\n[User]\nName=Ada\n");
+            Assert.Equal(new[] { "Width=800", "List=[a]", "Height=600" }, new IniFile(path).IniReadSection("Window"));
             Assert.Null(new IniFile(path + ".missing").IniReadSection("Window"));
             File.Delete(path);
         }
