@@ -134,18 +134,17 @@ namespace IXVEVO.Libraries.Ini
         {
             try
             {
-                string[] sections = IniReadSection(Section);
+                string[] lines = IniReadSection(Section);
 
-                if (sections != null)
+                if (lines != null)
                 {
-                    foreach (string line in sections)
+                    foreach (string line in lines)
                     {
-                        string[] rows = line.Split('=');
+                        string[] parts = line.Split('=');
 
-                        if (rows.Length >= 2)
+                        if (parts.Length >= 2)
                         {
-                            string Key = rows[0];
-                            IniWriteValue(Section, Key, "");
+                            IniWriteValue(Section, parts[0], "");
                         }
                     }
                 }
