@@ -50,9 +50,9 @@ namespace IXVEVO.Libraries.Ini
 
         public string IniReadValue(string Section, string Key)
         {
-            StringBuilder temp = new StringBuilder(255);
-            GetPrivateProfileString(Section, Key, "", temp, 255, path);
-            return temp.ToString();
+            StringBuilder value = new StringBuilder(255);
+            GetPrivateProfileString(Section, Key, "", value, 255, path);
+            return value.ToString();
         }
 
         public string[] IniReadSection(string strSection)
